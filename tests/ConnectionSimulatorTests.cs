@@ -242,12 +242,13 @@ namespace selreZa.fiddler.connectionsimulator.Tests
 		public void VisualiseChartsTheSelectedSessions()
 		{
 			frmHost host = LoadHost();
-			Assert.True(host.Exec("SIMULATE MODE FLAT"));
+			Assert.True(host.Exec("SIMULATE BSTEP 20"));
+			Assert.True(host.Exec("SIMULATE MODE SAWTOOTH"));
 			host.Run("http://example.com/skipped 200 500 5000 10");
 			Session[] sessions = {
-				host.Run("http://example.com/a 200 1000 20480 100"),
-				host.Run("http://example.com/b 200 3000 4096 700"),
-				host.Run("http://example.com/c 200 500 40960 50") };
+				host.Run("http://example.com/a 200 8192 20480 100"),
+				host.Run("http://example.com/b 200 4096 4096 700"),
+				host.Run("http://example.com/c 200 6144 40960 50") };
 			ListView list = (ListView)host.Controls["lvSessions"];
 			for (int i = 1; i < 4; i++)
 				list.Items[i].Selected = true;
@@ -256,12 +257,13 @@ namespace selreZa.fiddler.connectionsimulator.Tests
 
 			visualise.LoadDataSessions();
 			Assert.Equal(new[] { "Midpoint", "Enforced Limit", "Actual" }, pane.CurveList.Select(c => c.Label.Text));
+			int[] limits = { 100, 120, 40 };
 			for (int i = 0; i < 3; i++)
 			{
 				Session s = sessions[i];
 				double seconds = (s.Timers.ClientDoneResponse - s.Timers.ServerGotRequest).TotalSeconds;
 				Assert.Equal(80, pane.CurveList[0].Points[i].Y);
-				Assert.Equal(80, pane.CurveList[1].Points[i].Y);
+				Assert.Equal(limits[i], pane.CurveList[1].Points[i].Y);
 				Assert.Equal((s.responseBodyBytes.Length + s.oResponse.headers.ByteCount()) / seconds / 128, pane.CurveList[2].Points[i].Y, 6);
 			}
 
@@ -270,24 +272,30 @@ namespace selreZa.fiddler.connectionsimulator.Tests
 			Assert.Equal(new[] { "Actual" }, pane.CurveList.Select(c => c.Label.Text));
 
 			visualise.LoadDataThroughput(false);
-			AssertBarsPerSession(pane, sessions, sessions[0].Timers.ServerGotRequest, sessions[2].Timers.ClientDoneResponse);
+			AssertBarsPerSession(pane, sessions, sessions[0].Timers.ServerGotRequest, sessions[2].Timers.ClientDoneResponse, s => s.Timers.ServerGotRequest, s => s.Timers.ClientDoneResponse);
 
 			visualise.LoadDataThroughput(true);
-			AssertBarsPerSession(pane, sessions, sessions[0].Timers.FiddlerBeginRequest, sessions[2].Timers.ServerGotRequest);
+			AssertBarsPerSession(pane, sessions, sessions[0].Timers.FiddlerBeginRequest, sessions[2].Timers.ServerGotRequest, s => s.Timers.ClientBeginRequest, s => s.Timers.ServerGotRequest);
 		}
 
 		/// <summary>
 		/// One bar series a session, in selection order, with a bucket for each second of the
-		/// span and something in the buckets that the session's own time falls in.
+		/// span, and bandwidth only in the seconds that the session's own time falls in.
 		/// </summary>
-		private static void AssertBarsPerSession(GraphPane pane, Session[] sessions, DateTime start, DateTime end)
+		private static void AssertBarsPerSession(GraphPane pane, Session[] sessions, DateTime start, DateTime end, Func<Session, DateTime> begins, Func<Session, DateTime> ends)
 		{
 			Assert.Equal(sessions.Select(s => s.url), pane.CurveList.Select(c => c.Label.Text));
 			int buckets = 1 + (int)Math.Ceiling((end - start).TotalSeconds);
-			foreach (CurveItem bar in pane.CurveList)
+			for (int i = 0; i < sessions.Length; i++)
 			{
+				CurveItem bar = pane.CurveList[i];
+				int first = (int)(begins(sessions[i]) - start).TotalSeconds;
+				int last = (int)(ends(sessions[i]) - start).TotalSeconds;
 				Assert.Equal(buckets, bar.Points.Count);
-				Assert.Contains(Enumerable.Range(0, buckets), i => bar.Points[i].Y > 0);
+				for (int y = 0; y < buckets; y++)
+					if (y < first || y > last)
+						Assert.Equal(0, bar.Points[y].Y);
+				Assert.Contains(Enumerable.Range(first, last - first + 1), y => bar.Points[y].Y > 0);
 			}
 		}
 	}

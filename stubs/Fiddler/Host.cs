@@ -37,7 +37,10 @@ namespace Fiddler
 		private ListView lvSessions = new ListView();
 		private TextBox txtQuickExec = new TextBox();
 		private List<IFiddlerExtension> extensions = new List<IFiddlerExtension>();
-		private DateTime clock = DateTime.Now;
+		/// <summary>
+		/// The virtual clock starts at midnight today, so that a run repeats to the millisecond.
+		/// </summary>
+		private DateTime clock = DateTime.Today;
 
 		public frmHost()
 		{
