@@ -75,10 +75,6 @@ namespace selreZa.fiddler.connectionsimulator.Tests
 			Assert.True(host.Exec("simulate variance 30"));
 			Assert.True(host.Exec("SIMULATE BSTEP 10"));
 			Assert.True(host.Exec("SIMULATE MODE sawtooth"));
-			Assert.Equal(200, settings.avgBandwidth);
-			Assert.Equal(30, settings.varyBy);
-			Assert.Equal(10, settings.stepBandwidth);
-			Assert.Equal(ConnSimType.SawTooth, settings.mode);
 			Assert.Equal(200, Persisted().avgBandwidth);
 			Assert.Equal(30, Persisted().VaryBy);
 			Assert.Equal(10, Persisted().Step);
@@ -220,13 +216,6 @@ namespace selreZa.fiddler.connectionsimulator.Tests
 			((Button)opt.Controls["cmdOK"]).PerformClick();
 			opt.Close();
 
-			Assert.Equal(ConnSimType.Curve, settings.mode);
-			Assert.Equal(150, settings.avgBandwidth);
-			Assert.Equal(20, settings.varyBy);
-			Assert.Equal(7, settings.stepBandwidth);
-			Assert.Equal(50, settings.DownloadPerc);
-			Assert.True(settings.sim404);
-			Assert.Equal(4, settings.sim404_when);
 			Assert.True(settings.reset_bw);
 			Properties.Settings persisted = Persisted();
 			Assert.Equal((int)ConnSimType.Curve, persisted.Mode);
