@@ -37,6 +37,7 @@ namespace Fiddler
 		private ListView lvSessions = new ListView();
 		private TextBox txtQuickExec = new TextBox();
 		private List<IFiddlerExtension> extensions = new List<IFiddlerExtension>();
+
 		/// <summary>
 		/// The virtual clock starts at midnight today, so that a run repeats to the millisecond.
 		/// </summary>
