@@ -75,10 +75,11 @@ namespace selreZa.fiddler.connectionsimulator.Tests
 			Assert.True(host.Exec("simulate variance 30"));
 			Assert.True(host.Exec("SIMULATE BSTEP 10"));
 			Assert.True(host.Exec("SIMULATE MODE sawtooth"));
-			Assert.Equal(200, Persisted().avgBandwidth);
-			Assert.Equal(30, Persisted().VaryBy);
-			Assert.Equal(10, Persisted().Step);
-			Assert.Equal((int)ConnSimType.SawTooth, Persisted().Mode);
+			Properties.Settings persisted = Persisted();
+			Assert.Equal(200, persisted.avgBandwidth);
+			Assert.Equal(30, persisted.VaryBy);
+			Assert.Equal(10, persisted.Step);
+			Assert.Equal((int)ConnSimType.SawTooth, persisted.Mode);
 
 			Assert.True(host.Exec("SIMULATE OFF"));
 			Assert.Equal((int)ConnSimType.Off, Persisted().Mode);
