@@ -15,7 +15,7 @@ namespace Fiddler
 		public string url;
 		public int responseCode;
 		public byte[] requestBodyBytes;
-		public byte[] responseBodyBytes = new byte[0];
+		public byte[] responseBodyBytes;
 		public Request oRequest;
 		public Response oResponse = new Response();
 		public SessionTimers Timers = new SessionTimers();
@@ -87,7 +87,7 @@ namespace Fiddler
 
 	public class Response
 	{
-		public Headers headers = new Headers("");
+		public Headers headers;
 	}
 
 	/// <summary>
