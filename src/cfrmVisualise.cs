@@ -642,8 +642,7 @@ namespace selreZa.fiddler.connectionsimulator
 
 
         /// <summary>
-        /// Only the first two modes catch errors and show a warning. Request-chart errors
-        /// propagate.
+        /// Each mode catches errors and shows a warning.
         /// </summary>
         private void cmdGenerate_Click(object sender, EventArgs e)
         {
@@ -675,8 +674,16 @@ namespace selreZa.fiddler.connectionsimulator
             }
             if (cboMode.SelectedIndex == 2)
             {
-                LoadDataThroughput(true); //RequestRatChart
+                try
+                {
+                    LoadDataThroughput(true); //RequestRatChart
+                }
+                catch (Exception)
+                {
+                    MessageBox.Show(this, "The chart could not be generated. A selected sesison may have invalid data."
+                        , "Generate Request Chart", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
 
+                }
             }
 
         }

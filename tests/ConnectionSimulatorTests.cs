@@ -266,6 +266,28 @@ namespace selreZa.fiddler.connectionsimulator.Tests
 
 			visualise.LoadDataThroughput(true);
 			AssertBarsPerSession(pane, sessions, sessions[0].Timers.FiddlerBeginRequest, sessions[2].Timers.ServerGotRequest, s => s.Timers.ClientBeginRequest, s => s.Timers.ServerGotRequest);
+
+			// With nothing selected, the request chart warns, as the other modes do.
+			foreach (ListViewItem item in list.Items)
+				item.Selected = false;
+			ToolStrip tools = (ToolStrip)visualise.Controls["toolStrip1"];
+			((ToolStripComboBox)tools.Items["cboMode"]).SelectedIndex = 2;
+			string warning = null;
+			Timer closer = new Timer { Interval = 100 };
+			closer.Tick += (sender, e) =>
+			{
+				Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text.StartsWith("Generate"));
+				if (box != null)
+				{
+					warning = box.Text;
+					box.Close();
+				}
+			};
+			closer.Start();
+			visualise.Show();
+			tools.Items["cmdGenerate"].PerformClick();
+			closer.Stop();
+			Assert.Equal("Generate Request Chart", warning);
 		}
 
 		/// <summary>
