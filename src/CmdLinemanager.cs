@@ -49,6 +49,7 @@ namespace selreZa.fiddler.connectionsimulator
 		{
 			cfrmAbout abt = new cfrmAbout();
 			abt.ShowDialog();
+			abt.Dispose();
 		}
 
 		private void miConfig_Click(object sender, EventArgs e)
@@ -56,12 +57,14 @@ namespace selreZa.fiddler.connectionsimulator
 			cfrmOptions opt = new cfrmOptions();
 			opt.LoadSettings(settings);
 			opt.ShowDialog();
+			opt.Dispose();
 		}
 
 		private void miVisualise_Click(object sender, EventArgs e)
 		{
 			cfrmVisualise cv = new cfrmVisualise();
 			cv.ShowDialog();
+			cv.Dispose();
 		}
 
 		/// <remarks>
@@ -151,6 +154,7 @@ namespace selreZa.fiddler.connectionsimulator
 					cfrmOptions opt = new cfrmOptions();
 					opt.LoadSettings(this.settings);
 					opt.ShowDialog();
+					opt.Dispose();
 				}
 				catch (Exception e)
 				{

@@ -193,8 +193,11 @@ namespace selreZa.fiddler.connectionsimulator
 
 			// Both axes rescale after the curves change, or the previous chart's ranges would
 			// remain.
-			chart.GraphPane.XAxis.ResetAutoScale(gPane, chart.CreateGraphics());
-			chart.GraphPane.YAxis.ResetAutoScale(gPane, chart.CreateGraphics());
+			using (Graphics g = chart.CreateGraphics())
+			{
+				chart.GraphPane.XAxis.ResetAutoScale(gPane, g);
+				chart.GraphPane.YAxis.ResetAutoScale(gPane, g);
+			}
 
 			chart.Refresh();
 		
@@ -467,8 +470,11 @@ namespace selreZa.fiddler.connectionsimulator
 
 			gPane.Fill = new Fill(Color.WhiteSmoke, Color.Lavender, 0.0F);
 
-			chart.GraphPane.XAxis.ResetAutoScale(gPane, chart.CreateGraphics());
-			chart.GraphPane.YAxis.ResetAutoScale(gPane, chart.CreateGraphics());
+			using (Graphics g = chart.CreateGraphics())
+			{
+				chart.GraphPane.XAxis.ResetAutoScale(gPane, g);
+				chart.GraphPane.YAxis.ResetAutoScale(gPane, g);
+			}
 
 			chart.Refresh();
 
@@ -719,6 +725,7 @@ namespace selreZa.fiddler.connectionsimulator
 
                 cfrmD.setData("File Data", this.GetDetails(curveId));
                 cfrmD.ShowDialog(this);
+                cfrmD.Dispose();
             }
 
             // Returning false lets ZedGraph continue its default double-click handling.
