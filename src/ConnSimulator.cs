@@ -67,10 +67,10 @@ namespace selreZa.fiddler.connectionsimulator
 				this.tmp404Level = settings.sim404_when;
 				if (settings.sim404_when == 0)
 				{
-					Random rrr = new Random();
+					Random random = new Random();
 					// A sim404_when of 0 picks a threshold from 0 to 19 per cycle. With 0 or 1,
 					// the next request is always failed.
-					this.tmp404Level = rrr.Next(0, 20);
+					this.tmp404Level = random.Next(0, 20);
 				}
 			}
 
@@ -82,8 +82,8 @@ namespace selreZa.fiddler.connectionsimulator
 				this.tmp404Level = settings.sim404_when;
 				if (settings.sim404_when == 0)
 				{
-					Random rrr = new Random();
-					this.tmp404Level = rrr.Next(0, 20);
+					Random random = new Random();
+					this.tmp404Level = random.Next(0, 20);
 				}
 
 				iReqCntr404 = 0;
@@ -108,13 +108,13 @@ namespace selreZa.fiddler.connectionsimulator
 				if (currBandwidth/8 > 0 && currBandwidth/8 < 1000)
 				{
 					// Delay per KB in ms. For example, 80 kb/s gives 80/7=11 and 1000/11=90 ms.
-					int value = (1000 / (int)(currBandwidth/7));
+					int delayPerKB = (1000 / (currBandwidth/7));
 
 					// At DownloadPerc 25 the upload delay is four times the download delay, for
 					// example 90 gives 360 ms.
-					int UpPipeSize = (int)(value * (100.0/settings.DownloadPerc) );
+					int UpPipeSize = (int)(delayPerKB * (100.0/settings.DownloadPerc) );
 
-					oSession["response-trickle-delay"] = ("" + value); // uses the Fiddler "HACK"!
+					oSession["response-trickle-delay"] = ("" + delayPerKB); // uses the Fiddler "HACK"!
 					oSession["request-trickle-delay"] = ("" + UpPipeSize); // uses the Fiddler "HACK"!
 					oSession["ui-customcolumn"] = oSession["ui-customcolumn"] + "[PipeSize="+ currBandwidth + "(" + oSession["response-trickle-delay"]  + "ms delay/KB)][Midpoint=" + settings.avgBandwidth + "][UpPipeSize=" + oSession["request-trickle-delay"] +"ms delay/KB]";
 				}
