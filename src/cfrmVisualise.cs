@@ -62,7 +62,7 @@ namespace selreZa.fiddler.connectionsimulator
 			Session[] oSelSessions = Fiddler.FiddlerApplication.UI.GetSelectedSessions();
 			double[] dReqMidpoint  = new double[1]{0};   // Midpoint Bulk Limit
 			double[] dReqBulkLimit = new double[1]{0};   // Bandwidth Limit Enforced
-			double[] dReqLimit     = new double[1]{0};   // Actual Bandwidth Used
+			double[] dReqActual    = new double[1]{0};   // Actual Bandwidth Used
 			double[] dReqX         = new double[1]{0};   // Counter
 			string[] sMatchText    = new string[1]{""};// Label Text
 
@@ -72,7 +72,7 @@ namespace selreZa.fiddler.connectionsimulator
 			// allocations matter.
 			dReqMidpoint = new double[iSessions];
 			dReqBulkLimit = new double[iSessions];
-			dReqLimit = new double[iSessions];
+			dReqActual = new double[iSessions];
 			dReqX = new double[iSessions];
 			sMatchText = new string[iSessions];
 
@@ -83,13 +83,13 @@ namespace selreZa.fiddler.connectionsimulator
 				// get bandwidth (response size) / time taken
 				Session oS = oSelSessions[x];
 
-				sMatchText[x] = ((Fiddler.Session)oSelSessions[x]).url;
+				sMatchText[x] = oSelSessions[x].url;
 				dReqX[x] = x + 1;
 
 
 				// Counts response body plus header bytes; the request side is not included in this
 				// figure.
-				double dKilobytes = (double)oS.responseBodyBytes.Length + (double)oS.oResponse.headers.ByteCount() ;
+				double dBytes = (double)oS.responseBodyBytes.Length + (double)oS.oResponse.headers.ByteCount() ;
 				
 				// Convert Response/Request time to seconds, and then accomodate for fast responses
 				TimeSpan ts = oS.Timers.ClientDoneResponse - oS.Timers.ServerGotRequest;
@@ -103,7 +103,7 @@ namespace selreZa.fiddler.connectionsimulator
 				
 				// Dividing by 128 is the same as times 8 bits, then over 1024, giving kilobits per
 				// second.
-				dReqLimit[x] = (dKilobytes / dSec / 128); // 8 bits /1024
+				dReqActual[x] = (dBytes / dSec / 128); // 8 bits /1024
 
 
 
@@ -177,8 +177,8 @@ namespace selreZa.fiddler.connectionsimulator
 				curveReqBulkLimit.Symbol.IsVisible = false;  
 			}
 
-			LineItem curveReqMatching  = gPane.AddCurve("Actual", dReqX, dReqLimit,  Color.Red);
-			curveReqMatching.Symbol.IsVisible = false;  
+			LineItem curveReqActual  = gPane.AddCurve("Actual", dReqX, dReqActual,  Color.Red);
+			curveReqActual.Symbol.IsVisible = false;  
 
 			chart.IsShowPointValues = true;
 
@@ -396,7 +396,7 @@ namespace selreZa.fiddler.connectionsimulator
 					if (y > -1 && y < iTotalSeconds)
 					{
 
-						int iBytes = SafeConvertToInt32(Math.Ceiling(dAvgBandwidth * 1000 ));
+						int iBits = SafeConvertToInt32(Math.Ceiling(dAvgBandwidth * 1000 ));
 
 						// The first partial second counts only the ms left in it, or the whole
 						// message if it finishes sooner. Example: start at .400 ms and run past
@@ -404,21 +404,21 @@ namespace selreZa.fiddler.connectionsimulator
 						if (y == pStart && pStartTime.Millisecond > 0)
 						{
 							if (pEndTime > pStartTime.AddMilliseconds(999-pStartTime.Millisecond))  // If message takes over a second - use full (which may not be captured)
-								iBytes = SafeConvertToInt32(Math.Ceiling(dAvgBandwidth * (1000 - pStartTime.Millisecond))); 
+								iBits = SafeConvertToInt32(Math.Ceiling(dAvgBandwidth * (1000 - pStartTime.Millisecond))); 
 							else
-								iBytes = SafeConvertToInt32(Math.Ceiling(dAvgBandwidth * (pEndTime - pStartTime).Milliseconds)); 
+								iBits = SafeConvertToInt32(Math.Ceiling(dAvgBandwidth * (pEndTime - pStartTime).Milliseconds)); 
 						}
 
 						// Runs after the start case, so a session starting and ending in the same
 						// second gets only its end-millisecond share.
 						if (y == pEnd)
-							iBytes = SafeConvertToInt32(Math.Ceiling (dAvgBandwidth * pEndTime.Millisecond)); 
+							iBits = SafeConvertToInt32(Math.Ceiling (dAvgBandwidth * pEndTime.Millisecond)); 
 
 						Debug("Added.");
 
 						// Integer division by 1024 rounds down, so values under 1024 bits plot as
 						// 0.
-						sessionArray[x][y] = (iBytes/ 1024);
+						sessionArray[x][y] = (iBits/ 1024);
 					}
 				}
 			}
@@ -558,7 +558,7 @@ namespace selreZa.fiddler.connectionsimulator
             // get bandwidth (response size) / time taken
             Session oS = sessions[session];
 
-            double dKilobytes = (double)oS.responseBodyBytes.Length + (double)oS.oResponse.headers.ByteCount();
+            double dBytes = (double)oS.responseBodyBytes.Length + (double)oS.oResponse.headers.ByteCount();
 
             // Convert Response/Request time to seconds, and then accomodate for fast responses
             TimeSpan ts = oS.Timers.ClientDoneResponse - oS.Timers.ServerGotRequest;
@@ -566,7 +566,7 @@ namespace selreZa.fiddler.connectionsimulator
             if (dSec < 0.001)
                 dSec = 0.001;
 
-            double bandwidth = (dKilobytes / dSec / 128); // 8 bits /1024
+            double bandwidth = (dBytes / dSec / 128); // 8 bits /1024
 
             s += oS.url + " [" + bandwidth.ToString("0.0") + "kbps]";
             
@@ -586,7 +586,7 @@ namespace selreZa.fiddler.connectionsimulator
             for (int i = 0; i < details.Length; i++)
                 details[i] = "";
             const int DETAILS_URI = 0;
-            const int DETAILS_KB = 2;
+            const int DETAILS_SIZE = 2;
             const int DETAILS_LONG = 3;
             const int DETAILS_BW = 4;
             const int DETAILS_STATUS = 6;
@@ -594,7 +594,7 @@ namespace selreZa.fiddler.connectionsimulator
             // get bandwidth (response size) / time taken
             Session oS = sessions[session];
 
-            double dKilobytes = (double)oS.responseBodyBytes.Length + (double)oS.oResponse.headers.ByteCount();
+            double dBytes = (double)oS.responseBodyBytes.Length + (double)oS.oResponse.headers.ByteCount();
 
             // Convert Response/Request time to seconds, and then accomodate for fast responses
             TimeSpan ts = oS.Timers.ClientDoneResponse - oS.Timers.ServerGotRequest;
@@ -602,10 +602,10 @@ namespace selreZa.fiddler.connectionsimulator
             if (dSec < 0.001)
                 dSec = 0.001;
 
-            double bandwidth = (dKilobytes / dSec / 128); // 8 bits /1024
+            double bandwidth = (dBytes / dSec / 128); // 8 bits /1024
 
             details[DETAILS_URI] = oS.url;
-            details[DETAILS_KB] = "Size: " + dKilobytes.ToString("0,000") + " bytes.";
+            details[DETAILS_SIZE] = "Size: " + dBytes.ToString("0,000") + " bytes.";
             details[DETAILS_LONG] = "Time: " + dSec.ToString("0.000") + " seconds.";
             details[DETAILS_BW] = "Est. BW Used: " + bandwidth.ToString("0.0") + "kbps.";
 
