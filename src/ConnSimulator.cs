@@ -75,8 +75,8 @@ namespace selreZa.fiddler.connectionsimulator
 			}
 
 			iReqCntr404++;
-			// The counter is incremented first, so a threshold of 3 fails the 2nd request after
-			// the last 404, not the 3rd.
+			// The counter is incremented first, so with a threshold of 3 the 3rd request after the
+			// last 404 fails.
 			if (settings.sim404 && ((iReqCntr404 + 1) > this.tmp404Level))
 			{
 				this.tmp404Level = settings.sim404_when;
