@@ -108,7 +108,7 @@ namespace selreZa.fiddler.connectionsimulator
 					// Set after Save so the next request restarts from the new midpoint.
 					this.settings.reset_bw = true; // trigger bandwidth reset
 				}
-				catch (Exception e)
+				catch (Exception)
 				{
 					return false;
 				}
@@ -123,7 +123,7 @@ namespace selreZa.fiddler.connectionsimulator
 					this.settings.stepBandwidth = Convert.ToInt32(oParsedParams[2]);
 					this.settings.Save();
 				}
-				catch (Exception e)
+				catch (Exception)
 				{
 					return false;
 				}
@@ -139,7 +139,7 @@ namespace selreZa.fiddler.connectionsimulator
 					this.settings.Save();
 					this.settings.reset_bw = true; // trigger bandwidth reset
 				}
-				catch (Exception e)
+				catch (Exception)
 				{
 					return false;
 				}
@@ -156,7 +156,7 @@ namespace selreZa.fiddler.connectionsimulator
 					opt.ShowDialog();
 					opt.Dispose();
 				}
-				catch (Exception e)
+				catch (Exception)
 				{
 					return false;
 				}
@@ -172,7 +172,7 @@ namespace selreZa.fiddler.connectionsimulator
 					// and Random and Flat modes overwrite it straight after.
 					this.settings.reset_bw = true; // trigger bandwidth reset
 				}
-				catch (Exception e)
+				catch (Exception)
 				{
 					return false;
 				}
@@ -186,7 +186,7 @@ namespace selreZa.fiddler.connectionsimulator
 				{
 					MessageBox.Show("Commands:-\nhelp\nbandwidth [n] - kbps (midpoint)\n variance [n]%\nmode=[curve|flat|random|sawtooth]\nreset - reset to midpoint\ninfo - display settings\nbstep - step in kbps for curve & drop", "Simulation Commands", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
-				catch (Exception e)
+				catch (Exception)
 				{
 					return false;
 				}
@@ -205,7 +205,7 @@ namespace selreZa.fiddler.connectionsimulator
 									"kbps for curve & drop", 
 									"Simulation Values", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
-				catch (Exception e)
+				catch (Exception)
 				{
 					return false;
 				}
